@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CloseScript : MonoBehaviour {
+
+    public GameObject target;
+
+    public void Close()
+    {
+        target.SetActive(false);
+    }
+}
