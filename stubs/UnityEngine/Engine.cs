@@ -16,19 +16,16 @@ namespace UnityEngine
       GameObject clone = Copy(original, parent, map);
       foreach (Component c in map.Values.OfType<Component>())
       {
-        for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
+        foreach (FieldInfo f in c.GetType().GetFields())
         {
-          foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+          object v = f.GetValue(c);
+          if (v is UnityEventBase)
           {
-            object v = f.GetValue(c);
-            if (v is UnityEventBase)
-            {
-              f.SetValue(c, Activator.CreateInstance(v.GetType()));
-            }
-            else if (v != null && map.ContainsKey(v))
-            {
-              f.SetValue(c, map[v]);
-            }
+            f.SetValue(c, Activator.CreateInstance(v.GetType()));
+          }
+          else if (v != null && map.ContainsKey(v))
+          {
+            f.SetValue(c, map[v]);
           }
         }
       }
@@ -127,7 +124,7 @@ namespace UnityEngine
 
   public class Component : Object
   {
-    public GameObject gameObject;
+    public GameObject gameObject { get; internal set; }
 
     public Transform transform
     {
