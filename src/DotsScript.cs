@@ -23,7 +23,7 @@ public class DotsScript : MonoBehaviour {
         Destroy(dots[i]);
       }
     }
-    int numberOfDots = Mathf.FloorToInt(lineLenght / Settings.UnitsPerDegree(angleBetweenDots));
+    int numberOfDots = Mathf.Max(0, Mathf.FloorToInt(lineLenght / Settings.UnitsPerDegree(angleBetweenDots)));
     dots = new GameObject[numberOfDots];
     for (int i = 0; i < numberOfDots; i++)
     {

@@ -18,7 +18,8 @@ public class JobTests
     Application.dataPath = Directory.CreateTempSubdirectory().FullName;
     File.WriteAllLines(Application.dataPath + "/Patients.csv", csv);
     CurrentPatientData.result = null;
-    typeof(Settings).TypeInitializer.Invoke(null, null);
+    Settings.resolutionX = Settings.resolutionY = Settings.largeCliche = 1;
+    Settings.screenDiagonal = Settings.viewerDistance = Settings.lineTimeMultiplier = 1;
     return Restart("Menu");
   }
 
@@ -110,10 +111,10 @@ public class JobTests
   {
     Begin();
     Run(configure);
-    string screen = Run("click Settings", "slide timeMultiplierSlider 20", "click Database", "click NewExam", "type sePatientNameInput Петров Пётр", "type sePatientIDInput 42", "click StartExam");
+    string screen = Run("click Settings", "slide timeMultiplierSlider 100", "click Database", "click NewExam", "type sePatientNameInput Петров Пётр", "type sePatientIDInput 42", "click StartExam");
     Assert.Contains("dots: ", screen);
     Assert.Contains(" vertical,", screen);
-    Thread.Sleep(100);
+    Thread.Sleep(250);
     Assert.Equal(0, Number(Run(""), "opacity "));
     Assert.Equal(1, Number(Run("key Space"), "opacity "));
     screen = Run("key LeftArrow");
@@ -156,6 +157,8 @@ public class JobTests
   public void SizesOnScreenFollowTheSavedSettings()
   {
     Begin();
+    Assert.Contains("Угол: ", Run("click NewExam", "click StartExam"));
+    Restart("Menu");
     Run(configure);
     string screen = Run("click NewExam", "click StartExam");
     Assert.Equal(Units(Number(screen, "Угол: ")), Number(screen, "spacing "), 3);

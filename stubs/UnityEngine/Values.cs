@@ -123,6 +123,11 @@ namespace UnityEngine
       return (int)Math.Floor(f);
     }
 
+    public static int Max(int a, int b)
+    {
+      return Math.Max(a, b);
+    }
+
     public static float Lerp(float a, float b, float t)
     {
       return a + (b - a) * Math.Clamp(t, 0f, 1f);
