@@ -42,9 +42,8 @@ public class ExamController : MonoBehaviour {
       {
         vLimits.y = currentDotDistance;
       }
-      float newDistance = Random.Range(hLimits.x, hLimits.y);
-      currentDotDistance = newDistance;
-      dotsScript.CreateLine(newDistance, false);
+      currentDotDistance = Random.Range(hLimits.x, hLimits.y);
+      dotsScript.CreateLine(currentDotDistance, false);
       isCurrentLineVertical = false;
     }
     else
@@ -57,9 +56,8 @@ public class ExamController : MonoBehaviour {
       {
         hLimits.y = currentDotDistance;
       }
-      float newDistance = Random.Range(vLimits.x, vLimits.y);
-      currentDotDistance = newDistance;
-      dotsScript.CreateLine(newDistance, true);
+      currentDotDistance = Random.Range(vLimits.x, vLimits.y);
+      dotsScript.CreateLine(currentDotDistance, true);
       isCurrentLineVertical = true;
     }
     if (vLimits.y - vLimits.x < 0.03 && hLimits.y - hLimits.x < 0.03)
