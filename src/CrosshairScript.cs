@@ -13,9 +13,9 @@ public class CrosshairScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
     float step = Settings.UnitsPerDegree(distanceMultiplier);
-    crosshairEdges[0].transform.localPosition = new Vector3(-step, step, 0);
-    crosshairEdges[1].transform.localPosition = new Vector3(step, step, 0);
-    crosshairEdges[2].transform.localPosition = new Vector3(-step, -step, 0);
-    crosshairEdges[3].transform.localPosition = new Vector3(step, -step, 0);
+    crosshairEdges[0].localPosition = new Vector3(-step, step, 0);
+    crosshairEdges[1].localPosition = new Vector3(step, step, 0);
+    crosshairEdges[2].localPosition = new Vector3(-step, -step, 0);
+    crosshairEdges[3].localPosition = new Vector3(step, -step, 0);
   }
 }

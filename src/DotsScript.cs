@@ -50,7 +50,7 @@ public class DotsScript : MonoBehaviour {
           dots[i].transform.localPosition = new Vector3(-1 * (i - numberOfDots / 2) * Settings.UnitsPerDegree(angleBetweenDots), 0, 0);
         }
       }
-      dots[i].gameObject.name = "Dot " + i;
+      dots[i].name = "Dot " + i;
     }
   }
 

@@ -83,11 +83,6 @@ namespace UnityEngine
       Player.roots.Add(this);
     }
 
-    public GameObject gameObject
-    {
-      get { return this; }
-    }
-
     public bool activeInHierarchy
     {
       get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
