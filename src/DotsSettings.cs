@@ -46,8 +46,8 @@ public class DotsSettings : MonoBehaviour {
 
     resolutionText.text = dpi.ToString();
 
-    float unitPerPixel = Screen.height / 2f / Camera.main.orthographicSize;
-    unitsPerDegree = pixelsPerDegree / unitPerPixel;
+    float pixelsPerUnit = Screen.height / 2f / Camera.main.orthographicSize;
+    unitsPerDegree = pixelsPerDegree / pixelsPerUnit;
   }
 
   void DebugMoveDots()

@@ -261,7 +261,7 @@ public static class Settings
 
   public static float UnitsPerDegree(float angle)
   {
-    float unitPerPixel = Screen.height / 2f / Camera.main.orthographicSize;
-    return viewerDistance * Mathf.Tan(angle * Mathf.PI / 180) * DPI() / unitPerPixel;
+    float pixelsPerUnit = Screen.height / 2f / Camera.main.orthographicSize;
+    return viewerDistance * Mathf.Tan(angle * Mathf.PI / 180) * DPI() / pixelsPerUnit;
   }
 }
