@@ -253,7 +253,7 @@ public static class Settings
   public static float lineTimeMultiplier = 1;
   public static int largeCliche = 1;
 
-  public static float DPI()
+  public static float DPCM()
   {
     if(resolutionX <= 1 || resolutionY <=1 || screenDiagonal <= 1) { return -1; }
     return Mathf.Sqrt(resolutionX * resolutionX + resolutionY * resolutionY) / screenDiagonal / 2.54f;
@@ -262,6 +262,6 @@ public static class Settings
   public static float UnitsPerDegree(float angle)
   {
     float pixelsPerUnit = Screen.height / 2f / Camera.main.orthographicSize;
-    return viewerDistance * Mathf.Tan(angle * Mathf.PI / 180) * DPI() / pixelsPerUnit;
+    return viewerDistance * Mathf.Tan(angle * Mathf.PI / 180) * DPCM() / pixelsPerUnit;
   }
 }
