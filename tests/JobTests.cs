@@ -114,15 +114,16 @@ public class JobTests
     string screen = Run("click Settings", "slide timeMultiplierSlider 100", "click Database", "click NewExam", "type sePatientNameInput Петров Пётр", "type sePatientIDInput 42", "click StartExam");
     Assert.Contains("dots: ", screen);
     Assert.Contains(" vertical,", screen);
+    float angle = Number(screen, "Угол: ");
     Thread.Sleep(250);
     Assert.Equal(0, Number(Run(""), "opacity "));
     Assert.Equal(1, Number(Run("key Space"), "opacity "));
-    screen = Run("key LeftArrow");
-    Assert.Contains(" horizontal,", screen);
-    Assert.True(Number(screen, "вертикальные [") > 0.2f);
+    string horizontal = Run("key LeftArrow");
+    Assert.Contains(" horizontal,", horizontal);
+    Assert.Equal(angle, Number(horizontal, "вертикальные ["), 0.006);
     screen = Run("key RightArrow");
     Assert.Contains(" vertical,", screen);
-    Assert.True(Number(screen, "горизонтальные [0.20 ; ") < 2);
+    Assert.Equal(Units(Number(screen, "горизонтальные [0.20 ; ")), Number(horizontal, "spacing "), 0.003);
     for (int i = 0; i < 200 && !screen.Contains("BackToMenu"); i++)
     {
       screen = Run("key LeftArrow");
