@@ -43,7 +43,7 @@ public class MenuController : MonoBehaviour
 
   public GameObject settingsSavedText;
 
-  int currentPatientId = -1;
+  int currentPatientIndex = -1;
   List<GameObject> rows = new List<GameObject>();
 
   // Use this for initialization
@@ -102,8 +102,8 @@ public class MenuController : MonoBehaviour
         script.date.text = patients[i].date;
         script.eye.text = patients[i].eye;
         script.result.text = patients[i].result;
-        int tempId = i;
-        row.GetComponent<Button>().onClick.AddListener(() => { SetCurrentPatient(tempId); });
+        int tempIndex = i;
+        row.GetComponent<Button>().onClick.AddListener(() => { SetCurrentPatient(tempIndex); });
       }
     }
   }
@@ -124,17 +124,17 @@ public class MenuController : MonoBehaviour
     BuildPatientList(searchText.text);
   }
 
-  public void SetCurrentPatient(int id)
+  public void SetCurrentPatient(int index)
   {
-    currentPatientId = id;
-    currentPatientText.text = patients[id].name;
+    currentPatientIndex = index;
+    currentPatientText.text = patients[index].name;
     startExamButton.interactable = true;
     deletePatientButton.interactable = true;
   }
 
   public void DeleteCurrentPatient()
   {
-    patients.RemoveAt(currentPatientId);
+    patients.RemoveAt(currentPatientIndex);
     csvScript.SaveFile(patients);
     startExamButton.interactable = false;
     deletePatientButton.interactable = false;
@@ -144,7 +144,7 @@ public class MenuController : MonoBehaviour
   public void ShowExamWindow(bool createNew)
   {
     seOverlay.SetActive(true);
-    if (currentPatientId == -1 || createNew)
+    if (currentPatientIndex == -1 || createNew)
     {
       sePatientNameInput.text = "";
       sePatientIDInput.text = "";
@@ -152,8 +152,8 @@ public class MenuController : MonoBehaviour
     }
     else
     {
-      sePatientNameInput.text = patients[currentPatientId].name;
-      sePatientIDInput.text = patients[currentPatientId].id;
+      sePatientNameInput.text = patients[currentPatientIndex].name;
+      sePatientIDInput.text = patients[currentPatientIndex].id;
     }
   }
 
