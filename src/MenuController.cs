@@ -203,7 +203,7 @@ public class MenuController : MonoBehaviour
     if (PlayerPrefs.HasKey("LargeCliche"))
     {
       Settings.largeCliche = PlayerPrefs.GetInt("LargeCliche");
-      largeCliche.isOn = (Settings.largeCliche == 1) ? false : true;
+      largeCliche.isOn = Settings.largeCliche != 1;
     }
   }
 
