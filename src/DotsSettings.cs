@@ -41,7 +41,6 @@ public class DotsSettings : MonoBehaviour {
     dpi = sqDiagonal / displayDiagonal;
     float dpcm = dpi / 2.54f;//cm-to-in
 
-    Vector2 screenResolution = new Vector2(resolution.width / dpi, resolution.height / dpi);
     pixelsPerDegree = eyeDistance * Mathf.Tan(angle * Mathf.PI / 180) * dpcm;
 
     resolutionText.text = dpi.ToString();
